@@ -1,12 +1,11 @@
 using HalconDotNet;
-using Sense.Algorithm.Silicon.WMX;
 using Sense.Algorithm.Silicon;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using static Sense.Algorithm.Silicon.INIFile;
+using ViewWindow;
 
 namespace Sense.Algorithm.Silicon
 {

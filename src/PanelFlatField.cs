@@ -1,10 +1,8 @@
 using BLL;
 using HalconDotNet;
-using SiliconAlgorithm.UI;
 using SnSTD;
 using StpBase;
 using Sunny.UI;
-using Sunny.UI.Win32;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -161,9 +159,15 @@ namespace Sense.Algorithm.Silicon
     #endregion
     private void cbPos_SelectedIndexChanged(object sender, EventArgs e)
     {
+      CurPos = cbPos.SelectedIndex + 1;
+      if (currChannelID >= CurrProduct.GetPos(CurPos).ChannelCount) currChannelID = 0;
+      InitProduct();
     }
     private void cbChannel_SelectedIndexChanged(object sender, EventArgs e)
     {
+      if (cbChannel.SelectedIndex < 0) return;
+      currChannelID = cbChannel.SelectedIndex;
+      RefreshChannel();
     }
     private void bnFile_Click(object sender, EventArgs e)
     {
@@ -309,6 +313,7 @@ namespace Sense.Algorithm.Silicon
         {
           if (!AppUtil.ShowAskBox("已存在平场矫正文件，是否覆盖？")) return;
         }
+        Directory.CreateDirectory(directory);
         StdImg.WriteImage("tiff", 0, directory + filename);
         AppUtil.ShowInfoTip("平场图片保存成功:" + directory + filename);
       }
