@@ -174,7 +174,7 @@ namespace Sense.Algorithm.Silicon
       OpenFileDialog openFileDialog = new OpenFileDialog();
       openFileDialog.Multiselect = true; //多选
       openFileDialog.Title = "请选择文件";
-      openFileDialog.Filter = "*.jpg|";
+      openFileDialog.Filter = "*.jpg|*.jpg";
       if ((openFileDialog.ShowDialog() == DialogResult.OK))
       {
         try
