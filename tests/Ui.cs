@@ -131,13 +131,17 @@ namespace Sense.Algorithm.Silicon.Tests
         /// </summary>
         public static Bitmap Screen(FormSuperRender view) => Get<Bitmap>(view.HWin.HalconWindow, "Buffer");
 
-        public static int Count(Bitmap bmp, Color color)
+        /// <summary>
+        /// How many pixels of the view's window show the colour.
+        /// </summary>
+        public static int Count(FormSuperRender view, Color color)
         {
-            int n = 0;
-            for (int y = 0; y < bmp.Height; y++)
-                for (int x = 0; x < bmp.Width; x++)
-                    if (bmp.GetPixel(x, y).ToArgb() == color.ToArgb()) n++;
-            return n;
+            var bmp = Screen(view);
+            var data = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+            var pixels = new int[bmp.Width * bmp.Height];
+            System.Runtime.InteropServices.Marshal.Copy(data.Scan0, pixels, 0, pixels.Length);
+            bmp.UnlockBits(data);
+            return pixels.Count(p => p == color.ToArgb());
         }
 
         /// <summary>
