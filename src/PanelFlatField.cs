@@ -165,7 +165,6 @@ namespace Sense.Algorithm.Silicon
     }
     private void cbChannel_SelectedIndexChanged(object sender, EventArgs e)
     {
-      if (cbChannel.SelectedIndex < 0) return;
       currChannelID = cbChannel.SelectedIndex;
       RefreshChannel();
     }
