@@ -63,8 +63,6 @@ namespace Sense.Algorithm.Silicon.Tests
             throw new MissingFieldException(name);
         }
 
-        public static void Set(object obj, string name, object value) => obj.GetType().GetField(name, Any).SetValue(obj, value);
-
         public static void Click(object obj, string button) => Get<Button>(obj, button).PerformClick();
 
         /// <summary>
@@ -127,16 +125,11 @@ namespace Sense.Algorithm.Silicon.Tests
         public static RectangleF View(FormSuperRender view) => Get<RectangleF>(view, "_renderRect");
 
         /// <summary>
-        /// What the view's window shows now.
-        /// </summary>
-        public static Bitmap Screen(FormSuperRender view) => Get<Bitmap>(view.HWin.HalconWindow, "Buffer");
-
-        /// <summary>
         /// How many pixels of the view's window show the colour.
         /// </summary>
         public static int Count(FormSuperRender view, Color color)
         {
-            var bmp = Screen(view);
+            var bmp = Get<Bitmap>(view.HWin.HalconWindow, "Buffer");
             var data = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
             var pixels = new int[bmp.Width * bmp.Height];
             System.Runtime.InteropServices.Marshal.Copy(data.Scan0, pixels, 0, pixels.Length);
