@@ -422,6 +422,7 @@ namespace Sense.Algorithm.Silicon
                         // In camera-config mode the click places a square of half-size ROIGraySize
                         // around the point. It is drawn in yellow on each redraw while its area is
                         // above 0.
+                        rectRegion ??= new HRegion();
                         rectRegion.GenRectangle2(imgRow, imgCol, 0, _ROIGraySize, _ROIGraySize);
 
                     }
@@ -763,6 +764,7 @@ namespace Sense.Algorithm.Silicon
 
                     _hWin.HalconWindow.SetColor("yellow");
                     _hWin.HalconWindow.DispObj(reduceRegion);
+                    reduceRegion.Dispose();
                     _hWin.HalconWindow.SetColored(12);
                     Console.WriteLine("橡皮擦位置：x:" + imgCol.ToString() + ",y:" + imgRow.ToString());
 
@@ -795,6 +797,7 @@ namespace Sense.Algorithm.Silicon
                     
                     _hWin.HalconWindow.SetColor("yellow");
                     _hWin.HalconWindow.DispObj(subRegion);
+                    subRegion.Dispose();
                     _hWin.HalconWindow.SetColored(12);
                     Console.WriteLine("屏蔽位置：x:" + imgCol.ToString() + ",y:" + imgRow.ToString());
 
@@ -814,6 +817,7 @@ namespace Sense.Algorithm.Silicon
                     SetHImage(_hImage, false, false);
                     // The cursor outline is stored in paint so that DispObj can draw it again on
                     // top when called during a Shift stroke.
+                    paint?.Dispose();
                     paint = new HRegion();
                     paint.GenEmptyRegion();
                     if (IsRect)
@@ -1402,7 +1406,9 @@ namespace Sense.Algorithm.Silicon
             {
                 if (_imgSpace == 0)
                 {
-                    SetHImage(_hImage, false, false);
+                    // A space image replaces _hImage, so the original is the one kept by
+                    // SetHImage with isOImage.
+                    SetHImage(_oImage ?? _hImage, false, false);
                 }
                 else
                 {
@@ -1602,6 +1608,7 @@ namespace Sense.Algorithm.Silicon
                             imageBorder = rectRegion.GenContourRegionXld("border");
                             _hWin.HalconWindow.SetColor("yellow");
                             _hWin.HalconWindow.DispObj(imageBorder);
+                            imageBorder.Dispose();
                         }
                         if (LstGraphics != null && LstGraphics.Count > 0)
                         {

@@ -127,9 +127,9 @@ namespace Sense.Algorithm.Silicon
         cbChannel.SelectedIndexChanged += new System.EventHandler(this.cbChannel_SelectedIndexChanged);
         InitPos();
       }
-      // This runs even when there is no current product, so CurPos - 1 must be a valid index
-      // whenever the combo has items.
-      cbPos.SelectedIndex = CurPos - 1;
+      // This runs even when there is no current product, so the index is set only when the combo
+      // has items.
+      if (cbPos.Items.Count > 0) cbPos.SelectedIndex = CurPos - 1;
       cbPos.SelectedIndexChanged += new System.EventHandler(this.cbPos_SelectedIndexChanged);
       return true;
     }
@@ -215,6 +215,7 @@ namespace Sense.Algorithm.Silicon
               }
               if (hasAllFile)
               {
+                CurrImg?.Dispose();
                 CurrImg = new HImage();
                 CurrImg.ReadImage(file);
                 _HWin.SetHImage(CurrImg, true, false);     //图像显示                              
@@ -254,6 +255,7 @@ namespace Sense.Algorithm.Silicon
               }
               if (hasAllFile)
               {
+                CurrImg?.Dispose();
                 CurrImg = new HImage();
                 CurrImg.ReadImage(file);
                 _HWin.SetHImage(CurrImg, true, false);     //图像显示 
@@ -263,6 +265,10 @@ namespace Sense.Algorithm.Silicon
               {
                 AppUtil.ShowErrorBox("有通道照片不存在！");
               }
+            }
+            else
+            {
+              AppUtil.ShowErrorBox("通道数不正确！");
             }
           }
           else
@@ -297,6 +303,7 @@ namespace Sense.Algorithm.Silicon
       catch (Exception ex)
       {
         AppLog.Info(ex.ToString());
+        AppUtil.ShowErrorBox(ex.ToString());
       }
     }
     private void bnSave_Click(object sender, EventArgs e)

@@ -310,10 +310,13 @@ namespace Sense.Algorithm.Silicon.Tests
                 view.RefreshRegions();
                 var items = Ui.Get<ToolStripMenuItem>(view, "menSpaceImage").DropDownItems.Cast<ToolStripItem>().ToList();
                 Assert.Equal(new[] { "原图", "灰度", "红", "绿", "蓝", "色调H", "饱和度S", "明度V" }, items.Select(i => i.Text));
-                view.SpaceImages = Enumerable.Range(0, 2).Select(c => Enumerable.Range(0, 7).Select(i => Ui.Image(40, 30, (x, y) => Dark)).ToList()).ToList();
+                view.SpaceImages = Enumerable.Range(0, 2).Select(c => Enumerable.Range(0, 7).Select(i => Ui.Image(40, 30, (x, y) => Color.Red)).ToList()).ToList();
                 view.imgChannel = 2;
                 items[2].PerformClick();
                 Assert.Same(view.SpaceImages[1][1], Ui.Get<HImage>(view, "_hImage"));
+                items[0].PerformClick();
+                Assert.True(Ui.Count(view, Dark) > 0);
+                Assert.Equal(0, Ui.Count(view, Color.Red));
             });
         }
 
@@ -355,6 +358,12 @@ namespace Sense.Algorithm.Silicon.Tests
                 Assert.Empty(view.DefectResults);
                 Assert.False(region.IsInitialized());
                 Assert.Null(view.LstGraphics[0]);
+
+                // The camera-config square is placed again after DisposeObj.
+                view.IsCamCfg = true;
+                Click(view, Left, 60, 60);
+                view.SetHImage(Ui.Get<HImage>(view, "_hImage"));
+                Assert.True(Ui.Count(view, Color.Yellow) > 0);
             });
         }
     }

@@ -50,6 +50,17 @@ namespace Sense.Algorithm.Silicon.Tests
                 Assert.Equal(new[] { "通道1", "通道2", "通道3" }, cbChannel.Items.Cast<string>());
                 Assert.Equal("通道1", cbChannel.Text);
                 Assert.Same(Pos(1).MulRegions[0], Ui.Get<PropertyGrid>(panel, "proGrid1").SelectedObject);
+
+                // With no current product the panel opens with empty combos.
+                AppCfg.Cfg.setProductID = 2;
+                try
+                {
+                    Assert.Empty(Ui.Get<ComboBox>(Panel(), "cbPos").Items);
+                }
+                finally
+                {
+                    AppCfg.Cfg.setProductID = 1;
+                }
             });
         }
 
