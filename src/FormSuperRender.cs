@@ -139,20 +139,20 @@ namespace Sense.Algorithm.Silicon
         public List<TextItem> TextList { get; set; }
 
         /// <summary>
-        /// Zoom steps applied to the base view rectangle. Index 18 is 1.0 (DEFAULT_SCEAL_INDEX), so
+        /// Zoom steps applied to the base view rectangle. Index 18 is 1.0 (DEFAULT_SCALE_INDEX), so
         /// the 46 entries give 18 steps in and 27 steps out of the fitted view.
         /// </summary>
         float[] _scale_level = new float[]
         {
             0.01f,0.02f,0.03f,0.04f,0.05f,0.06f,0.07f,0.08f,0.09f,0.1f,0.2f,0.3f,0.4f,0.5f,0.6f,0.7f,0.8f,0.9f,1f,1.1f,1.2f,1.3f,1.4f,1.5f,1.6f,1.7f,1.8f,1.9f,2f,2.1f,2.2f,2.3f,2.4f,2.5f,2.6f,2.7f,2.8f,2.9f,3f,4f,5f,6f,7f,8f,9f,10f
         };
-        const int DEFAULT_SCEAL_INDEX = 18;
+        const int DEFAULT_SCALE_INDEX = 18;
         /// <summary>
         /// Must equal the length of _scale_level; the wheel handler clamps the index to
-        /// 0..SCEAL_MAX_COUNT-1 and indexes the array with it.
+        /// 0..SCALE_MAX_COUNT-1 and indexes the array with it.
         /// </summary>
-        const int SCEAL_MAX_COUNT = 46;
-        int _scale_index = DEFAULT_SCEAL_INDEX;
+        const int SCALE_MAX_COUNT = 46;
+        int _scale_index = DEFAULT_SCALE_INDEX;
 
         bool _isMove = false;
         private bool _moveDraw = false;
@@ -1129,9 +1129,9 @@ namespace Sense.Algorithm.Silicon
                     {
                         _scale_index = 0; return;
                     }
-                    else if (_scale_index >= SCEAL_MAX_COUNT)
+                    else if (_scale_index >= SCALE_MAX_COUNT)
                     {
-                        _scale_index = SCEAL_MAX_COUNT - 1; return;
+                        _scale_index = SCALE_MAX_COUNT - 1; return;
                     }
                     float prev_scale_factor = _renderRect.Width;
                     float prev_scale_factor_height = _renderRect.Height;
@@ -1915,7 +1915,7 @@ namespace Sense.Algorithm.Silicon
                     if (isForceChangedLevel)
                     {
                         _renderRect = new RectangleF(0, 0, 1, 1);
-                        _scale_index = DEFAULT_SCEAL_INDEX;
+                        _scale_index = DEFAULT_SCALE_INDEX;
                     }
                     else
                     {
@@ -1949,7 +1949,7 @@ namespace Sense.Algorithm.Silicon
                     if (isForceChangedLevel)
                     {
                         _renderRect = new RectangleF(startX, startY, endW, endH);
-                        _scale_index = DEFAULT_SCEAL_INDEX;
+                        _scale_index = DEFAULT_SCALE_INDEX;
                     }
                     else
                     {
