@@ -936,11 +936,11 @@ namespace Sense.Algorithm.Silicon
                     if (ShowImageType == ShowImageType.Fill)
                     {
                         menFill.CheckState = CheckState.Checked;
-                        memOriginSizeRate.CheckState = CheckState.Unchecked;
+                        menOriginSizeRate.CheckState = CheckState.Unchecked;
                     }
                     else
                     {
-                        memOriginSizeRate.CheckState = CheckState.Checked;
+                        menOriginSizeRate.CheckState = CheckState.Checked;
                         menFill.CheckState = CheckState.Unchecked;
                     }
                     if (!isSelectSmall)
@@ -2007,7 +2007,7 @@ namespace Sense.Algorithm.Silicon
         private IContainer components = null;
         private ContextMenuStrip contextMenuStrip1;
         private ToolStripMenuItem menFill;
-        private ToolStripMenuItem memOriginSizeRate;
+        private ToolStripMenuItem menOriginSizeRate;
         private ToolStripMenuItem menDefectRegion;
         private ToolStripSeparator toolStripSeparator1;
         private System.Windows.Forms.Timer timer1;
@@ -2032,7 +2032,7 @@ namespace Sense.Algorithm.Silicon
             components = new System.ComponentModel.Container();
             contextMenuStrip1 = new ContextMenuStrip(components);
             menFill = new ToolStripMenuItem();
-            memOriginSizeRate = new ToolStripMenuItem();
+            menOriginSizeRate = new ToolStripMenuItem();
             toolStripSeparator1 = new ToolStripSeparator();
             menDefectRegion = new ToolStripMenuItem();
             menPreFlaws = new ToolStripMenuItem();
@@ -2047,7 +2047,7 @@ namespace Sense.Algorithm.Silicon
             // 
             // contextMenuStrip1
             // 
-            contextMenuStrip1.Items.AddRange(new ToolStripItem[] { menFill, memOriginSizeRate, toolStripSeparator1, menDefectRegion, menPreFlaws, menParticle, toolStripSeparator2, menProcRegion, toolStripSeparator3, menSpaceImage });
+            contextMenuStrip1.Items.AddRange(new ToolStripItem[] { menFill, menOriginSizeRate, toolStripSeparator1, menDefectRegion, menPreFlaws, menParticle, toolStripSeparator2, menProcRegion, toolStripSeparator3, menSpaceImage });
             contextMenuStrip1.Name = "contextMenuStrip1";
             contextMenuStrip1.Size = new Size(181, 198);
             // 
@@ -2058,12 +2058,12 @@ namespace Sense.Algorithm.Silicon
             menFill.Text = "填充";
             menFill.Click += menFill_Click;
             // 
-            // memOriginSizeRate
+            // menOriginSizeRate
             // 
-            memOriginSizeRate.Name = "memOriginSizeRate";
-            memOriginSizeRate.Size = new Size(180, 22);
-            memOriginSizeRate.Text = "原比例";
-            memOriginSizeRate.Click += 等比例ToolStripMenuItem_Click;
+            menOriginSizeRate.Name = "menOriginSizeRate";
+            menOriginSizeRate.Size = new Size(180, 22);
+            menOriginSizeRate.Text = "原比例";
+            menOriginSizeRate.Click += 等比例ToolStripMenuItem_Click;
             // 
             // toolStripSeparator1
             // 

@@ -76,7 +76,7 @@ namespace Sense.Algorithm.Silicon.Tests
                 Menu(view, "menFill");
                 Assert.Equal(ShowImageType.Fill, view.ShowImageType);
                 Assert.Equal(new RectangleF(0, 0, 1, 1), Ui.View(view));
-                Menu(view, "memOriginSizeRate");
+                Menu(view, "menOriginSizeRate");
                 Assert.Equal(ShowImageType.OriginSizeRate, view.ShowImageType);
                 Assert.True(Ui.View(view).Height > 2);
                 Menu(view, "menParticle");
