@@ -663,10 +663,10 @@ namespace Sense.Algorithm.Silicon
                 // ROI is set.
                 if (DrawROI != null)
                 {
-                    HRegion temp1 = DrawROI.getRegion() as HRegion;
+                    HRegion roiRegion = DrawROI.getRegion() as HRegion;
                     if (DrawUp != null)
                     {
-                        DrawUp(temp1);
+                        DrawUp(roiRegion);
                     }
                 }
             }
@@ -727,14 +727,14 @@ namespace Sense.Algorithm.Silicon
                         {
                             // Example: dragging 80 px right in an 800 px window with Width 1.2
                             // moves X by -0.12, so the image follows the cursor.
-                            float col_dilation = p1.X - _oldPoint.X;
-                            float row_dilation = p1.Y - _oldPoint.Y;
-                            float col_dilation_ratio = col_dilation / _hWin.WindowSize.Width;
-                            float row_dilation_ratio = row_dilation / _hWin.WindowSize.Height;
-                            float col_dilation_render = col_dilation_ratio * _renderRect.Width;
-                            float row_dilation_render = row_dilation_ratio * _renderRect.Height;
-                            _renderRect.X = _oldRect.X - col_dilation_render;
-                            _renderRect.Y = _oldRect.Y - row_dilation_render;
+                            float col_offset = p1.X - _oldPoint.X;
+                            float row_offset = p1.Y - _oldPoint.Y;
+                            float col_offset_ratio = col_offset / _hWin.WindowSize.Width;
+                            float row_offset_ratio = row_offset / _hWin.WindowSize.Height;
+                            float col_offset_render = col_offset_ratio * _renderRect.Width;
+                            float row_offset_render = row_offset_ratio * _renderRect.Height;
+                            _renderRect.X = _oldRect.X - col_offset_render;
+                            _renderRect.Y = _oldRect.Y - row_offset_render;
                         }
                         SetHImage(_hImage, false, false);
                     }
@@ -1028,9 +1028,9 @@ namespace Sense.Algorithm.Silicon
                                     continue;
                                 else
                                 {
-                                    var find1 = c.TupleSelect(find);
+                                    var rowColumns = c.TupleSelect(find);
 
-                                    if ((int)find1.TupleFind(imgCol) == -1) continue;
+                                    if ((int)rowColumns.TupleFind(imgCol) == -1) continue;
                                     // GetRegionIndex is 1-based, like SelectObj and RemoveObj, so
                                     // oldIndex can be used directly with both.
                                     oldIndex = (int)conRegion.GetRegionIndex(imgRow, imgCol);
@@ -1133,15 +1133,15 @@ namespace Sense.Algorithm.Silicon
                     {
                         _scale_index = SCALE_MAX_COUNT - 1; return;
                     }
-                    float prev_scale_factor = _renderRect.Width;
-                    float prev_scale_factor_height = _renderRect.Height;
+                    float prev_width = _renderRect.Width;
+                    float prev_height = _renderRect.Height;
                     _renderRect.Width = _renderBaseRect.Width * (_scale_level[_scale_index]);
                     _renderRect.Height = _renderBaseRect.Height * (_scale_level[_scale_index]);
-                    float scale_factor = prev_scale_factor / _renderRect.Width;
-                    float col_in_image = (float)(ratioX * prev_scale_factor);
-                    float row_in_image = (float)(ratioY * prev_scale_factor_height);
-                    float widthDiff = prev_scale_factor - _renderRect.Width;
-                    float heightDiff = prev_scale_factor_height - _renderRect.Height;
+                    float scale_factor = prev_width / _renderRect.Width;
+                    float col_in_image = (float)(ratioX * prev_width);
+                    float row_in_image = (float)(ratioY * prev_height);
+                    float widthDiff = prev_width - _renderRect.Width;
+                    float heightDiff = prev_height - _renderRect.Height;
                     // Shifting the origin by the size change times the cursor fraction keeps that
                     // point fixed. Example: width 1.0 to 0.9 with the cursor at 0.5 moves X by
                     // +0.05.
@@ -1881,9 +1881,9 @@ namespace Sense.Algorithm.Silicon
                     double imgMaxIndex;
 
                     imgProcess = imgGrab.ReduceDomain(roi);
-                    HImage imgRobert = imgProcess.SobelAmp("sum_abs", 3);
+                    HImage imgSobel = imgProcess.SobelAmp("sum_abs", 3);
 
-                    imgMaxIndex = imgRobert.Intensity(roi, out var imgRange);
+                    imgMaxIndex = imgSobel.Intensity(roi, out var deviation);
 
                     gray = imgMaxIndex;
 
