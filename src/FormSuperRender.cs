@@ -25,8 +25,7 @@ namespace Sense.Algorithm.Silicon
         {
             get
             {
-                var p1 = AppCfg.Cfg.GetProduct(AppCfg.Cfg.setProductID);
-                return p1;
+                return AppCfg.Cfg.GetProduct(AppCfg.Cfg.setProductID);
             }
         }
         public HWindowControl HWin { get => _hWin; set => _hWin = value; }
@@ -462,11 +461,9 @@ namespace Sense.Algorithm.Silicon
                                     }
 
                                     RoughRegion = new List<HRegion>();
-                                    HTuple tuple = new HTuple();
-                                    tuple.Dispose();
                                     // GetRegionIndex returns the indices of regions that contain
                                     // the pixel. An empty tuple means this defect was not hit.
-                                    HOperatorSet.GetRegionIndex(defect.Region, imgRow, imgCol, out tuple);
+                                    HOperatorSet.GetRegionIndex(defect.Region, imgRow, imgCol, out HTuple tuple);
                                     if (tuple.TupleLength() >= 1)
                                     {
                                         // Only one feature window is open at a time; the previous
@@ -529,9 +526,7 @@ namespace Sense.Algorithm.Silicon
                                     }
 
                                     RoughRegion = new List<HRegion>();
-                                    HTuple tuple = new HTuple();
-                                    tuple.Dispose();
-                                    HOperatorSet.GetRegionIndex(item.HRegion, imgRow, imgCol, out tuple);
+                                    HOperatorSet.GetRegionIndex(item.HRegion, imgRow, imgCol, out HTuple tuple);
                                     if (tuple.TupleLength() >= 1)
                                     {
                                         if (features != null)
@@ -663,7 +658,7 @@ namespace Sense.Algorithm.Silicon
                 // ROI is set.
                 if (DrawROI != null)
                 {
-                    HRegion roiRegion = DrawROI.getRegion() as HRegion;
+                    HRegion roiRegion = DrawROI.getRegion();
                     if (DrawUp != null)
                     {
                         DrawUp(roiRegion);
@@ -1022,7 +1017,7 @@ namespace Sense.Algorithm.Silicon
                             for (int i = 0; i < conRegion.CountObj(); i++)
                             {
                                 HRegion ro = conRegion.SelectObj(i + 1);
-                                ((HRegion)ro).GetRegionPoints(out var r, out var c);
+                                ro.GetRegionPoints(out var r, out var c);
                                 var find = r.TupleFind(imgRow);
                                 if (find == null || (int)find == -1)
                                     continue;
@@ -1037,7 +1032,7 @@ namespace Sense.Algorithm.Silicon
                                     if (oldIndex == -1) { return; }
 
                                     if (selRegion != null) { selRegion.GenEmptyRegion(); }
-                                    selRegion = (HRegion)conRegion.SelectObj(oldIndex);
+                                    selRegion = conRegion.SelectObj(oldIndex);
                                     // conRegion now holds the components that stay put. They are
                                     // drawn thin while the selected piece is drawn 3 px wide.
                                     conRegion = conRegion.RemoveObj(oldIndex);
@@ -1137,18 +1132,13 @@ namespace Sense.Algorithm.Silicon
                     float prev_height = _renderRect.Height;
                     _renderRect.Width = _renderBaseRect.Width * (_scale_level[_scale_index]);
                     _renderRect.Height = _renderBaseRect.Height * (_scale_level[_scale_index]);
-                    float scale_factor = prev_width / _renderRect.Width;
-                    float col_in_image = (float)(ratioX * prev_width);
-                    float row_in_image = (float)(ratioY * prev_height);
                     float widthDiff = prev_width - _renderRect.Width;
                     float heightDiff = prev_height - _renderRect.Height;
                     // Shifting the origin by the size change times the cursor fraction keeps that
                     // point fixed. Example: width 1.0 to 0.9 with the cursor at 0.5 moves X by
                     // +0.05.
-                    double dmx = widthDiff * ratioX;
-                    double mdy = heightDiff * ratioY;
-                    _renderRect.X += (float)dmx;
-                    _renderRect.Y += (float)mdy;
+                    _renderRect.X += (float)(widthDiff * ratioX);
+                    _renderRect.Y += (float)(heightDiff * ratioY);
                     SetHImage(_hImage, false, false);
 
                 }
@@ -1877,15 +1867,10 @@ namespace Sense.Algorithm.Silicon
             {
                 try
                 {
-                    HImage imgProcess;
-                    double imgMaxIndex;
-
-                    imgProcess = imgGrab.ReduceDomain(roi);
+                    HImage imgProcess = imgGrab.ReduceDomain(roi);
                     HImage imgSobel = imgProcess.SobelAmp("sum_abs", 3);
 
-                    imgMaxIndex = imgSobel.Intensity(roi, out var deviation);
-
-                    gray = imgMaxIndex;
+                    gray = imgSobel.Intensity(roi, out var deviation);
 
                 }
                 catch (Exception)
@@ -1934,7 +1919,7 @@ namespace Sense.Algorithm.Silicon
                     if (ratioWindow > ratio_show)
                     {
                         endH = 1;
-                        endW = (float)(1.0f / ratio_show) * ratioWindow;
+                        endW = 1.0f / ratio_show * ratioWindow;
                         startY = 0;
                         startX = -((endW - 1.0f) / 2.0f);
                     }
